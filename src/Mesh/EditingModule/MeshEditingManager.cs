@@ -1,0 +1,10 @@
+namespace LANNOLOR.Mesh.EditingModule
+{
+    public interface IMeshEditingManager
+    {
+    }
+
+    public class MeshEditingManager : IMeshEditingManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LANNOLOR.TriangleMesh
+{
+    public interface IMeshGenerator
+    {
+    }
+
+    public class CTesselation : IMeshGenerator
+    {
+    }
+}
