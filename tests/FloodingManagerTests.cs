@@ -124,6 +124,20 @@ namespace LANNOLOR.Flooding.Tests
         }
 
         [Fact]
+        public void UndoRecordingIsOnAgainAfterALoadOrSaveThatFails()
+        {
+            Directory.CreateDirectory(_manager.FloodingFolder);
+            File.WriteAllText(_manager.FloodingFolder + "a.mdf", "corrupt");
+            var data = Grid(1, new float[,] { { 1 } });
+            data.M21Container.GridFilePath = Path.Combine(_folder, "gone", "a.dfs2");
+
+            Assert.ThrowsAny<Exception>(() => _manager.LoadFloodingData());
+            Assert.False(_manager.UndoManager.IsUndoRecordDisabled);
+            Assert.Throws<DirectoryNotFoundException>(() => _manager.SaveFloodingData(data));
+            Assert.False(_manager.UndoManager.IsUndoRecordDisabled);
+        }
+
+        [Fact]
         public void SwitchingFromMeshToGridRemovesTheMeshFiles()
         {
             _manager.SaveFloodingData(Mesh());
