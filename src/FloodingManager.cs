@@ -110,10 +110,10 @@ namespace LANNOLOR.Flooding.Manager
                 }
 
                 //Model Container
-                var m21FilePath = _floodingFolder + _projectFileName + ".couple";
-                if (File.Exists(m21FilePath))
+                var couplingFilePath = _floodingFolder + _projectFileName + ".couple";
+                if (File.Exists(couplingFilePath))
                 {
-                    CouplingModelExporter.LoadFile(m21FilePath);
+                    CouplingModelExporter.LoadFile(couplingFilePath);
                     var m21FlowModelFilePath = CouplingModelExporter.GetM21FlowmodelFilename();
 
                     // The extension match is exact and case-sensitive. Any other extension loads no
